@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Speech.Synthesis;
-using System.Speech.Recognition;
 using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;

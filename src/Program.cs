@@ -1,14 +1,28 @@
+using System;
 using System.Windows.Forms;
 using Emgu.CV.Structure;
 using Emgu.CV;
 using FaceSpeaker.Properties;
-using System.Speech.Recognition;
 using System.Globalization;
 using System.Speech.Synthesis;
 using System.Collections.Concurrent;
 
 namespace FaceSpeaker
 {
+	static class Program
+	{
+		/// <summary>
+		/// The main entry point for the application.
+		/// </summary>
+		[STAThread]
+		static void Main()
+		{
+			Application.EnableVisualStyles();
+			Application.SetCompatibleTextRenderingDefault(false);
+			Application.Run(new FaceSpeakerForm());
+		}
+	}
+
 	namespace Properties
 	{
 		/// <summary>
