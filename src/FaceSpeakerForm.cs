@@ -281,8 +281,10 @@ namespace FaceSpeaker
         /// <param name="e">Event arguments.</param>
         private void FaceSpeakerForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // The backend's exit routine runs before the form closes.
-            program.exit();
+            // The backend's exit routine runs before the form closes. Its Application.Exit closes
+            // this form again, and Mono's has no guard against that, so it is not run again then.
+            if (e.CloseReason != CloseReason.ApplicationExitCall)
+                program.exit();
         }
 
         #endregion

@@ -214,8 +214,8 @@ namespace Emgu.CV
 		{
 			double sum = 0;
 			for (int i = 0; i < a.Length; i++)
-				if (a[i] + b[i] > 0)
-					sum += (a[i] - b[i]) * (a[i] - b[i]) / (a[i] + b[i]);
+				if (a[i] > 0)
+					sum += (a[i] - b[i]) * (a[i] - b[i]) / a[i];
 			return sum;
 		}
 	}
