@@ -63,6 +63,7 @@ namespace FaceSpeaker
 
 		public void stop()
 		{
+			this.thrashOldCamera();
 		}
 
 		public System.Drawing.Image getImage()

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Media;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -48,7 +49,7 @@ namespace FaceSpeaker.Tests
 		/// </summary>
 		public ProgramWindow(string folder = null, params string[] frames)
 		{
-			this.Folder = folder ?? Path.Combine(Path.GetTempPath(), "FaceSpeaker.Tests", Guid.NewGuid().ToString());
+			this.Folder = folder ?? NewFolder();
 			Directory.CreateDirectory(Path.Combine(this.Folder, "camera"));
 			this.Show(frames);
 			AppDomain.CurrentDomain.SetData("DataDirectory", this.Folder);
@@ -63,7 +64,7 @@ namespace FaceSpeaker.Tests
 				form.Controls.Find("txtMessage", true)[0].TextChanged += (s, e) => this.record(this.Messages, ((Control)s).Text);
 				var player = (SoundPlayer)typeof(FaceSpeakerForm).GetField("soundPlayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 				player.SoundLocationChanged += (s, e) => this.record(this.Sounds, Path.GetFileNameWithoutExtension(player.SoundLocation.Replace('\\', '/')));
-				created.Set();
+				form.Load += (s, e) => created.Set();
 				Application.Run(form);
 			});
 			this.thread.SetApartmentState(ApartmentState.STA);
@@ -93,7 +94,15 @@ namespace FaceSpeaker.Tests
 
 		public T Get<T>(Func<T> read)
 		{
-			return (T)this.Form.Invoke(read);
+			try
+			{
+				return (T)this.Form.Invoke(read);
+			}
+			catch (TargetInvocationException e)
+			{
+				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				throw;
+			}
 		}
 
 		public T Control<T>(string name) where T : Control
@@ -131,9 +140,16 @@ namespace FaceSpeaker.Tests
 			Stopwatch clock = Stopwatch.StartNew();
 			while (!condition())
 			{
-				Assert.True(clock.Elapsed.TotalSeconds < seconds, "waited " + seconds + " s for " + what);
+				Assert.True(clock.Elapsed.TotalSeconds < seconds, "waited " + seconds + " s for " + what + " in " + this.Program.programState
+					+ " (training " + (this.Program.trainingPerson == null ? 0 : this.Program.trainingPerson.faces.Count) + ", clicks " + this.Sounds.Count(n => n == "click") + ", frames " + global::FaceSpeaker.Frame.largestID + ")"
+					+ "; messages: " + string.Join(" | ", this.Messages) + "; sounds: " + string.Join(" ", this.Sounds.Distinct()));
 				Thread.Sleep(50);
 			}
+		}
+
+		public void WaitForMessage(string message)
+		{
+			this.WaitFor(() => this.Saw(message), "the message " + message);
 		}
 
 		/// <summary>
@@ -148,16 +164,50 @@ namespace FaceSpeaker.Tests
 			return text;
 		}
 
+		public void WaitUntilRecognizing()
+		{
+			this.WaitFor(() => this.Program.programState == ProgramState.Recognizing, "recognising");
+		}
+
 		/// <summary>
-		/// Starts the program, waits for it to recognise and trains a person from the named frames.
+		/// Adds a person in the window, trained from the named frames.
 		/// </summary>
 		public void Train(string name, params string[] frames)
 		{
-			this.WaitFor(() => this.Program.programState == ProgramState.Recognizing || this.Program.programState == ProgramState.Standby, "recognising");
+			this.WaitUntilRecognizing();
 			this.Show(frames);
 			this.Get(() => this.Control<TextBox>("txtPersonName").Text = name);
 			this.Click("btnAddPerson");
-			this.WaitFor(() => this.Program.trainedPersons.ContainsKey(name) && this.Program.programState != ProgramState.Initializing, "training " + name);
+			this.WaitFor(() => this.Heard("done") && this.Program.trainedPersons.ContainsKey(name) && this.Program.programState != ProgramState.Initializing, "training " + name);
+		}
+
+		public string[] Listed
+		{
+			get { return this.Get(() => this.Control<ListBox>("lstTrainedPersons").Items.Cast<string>().ToArray()); }
+		}
+
+		/// <summary>
+		/// Stores a person in the database of the folder with one face from each named frame, as
+		/// the program does after training.
+		/// </summary>
+		public static void Store(string folder, string name, params string[] frames)
+		{
+			AppDomain.CurrentDomain.SetData("DataDirectory", folder);
+			var program = new FaceSpeaker(null);
+			var person = new Person(name);
+			foreach (string frame in frames)
+				person.faces.Add(program.faceEngine.getFacesFromImage(Frame(frame)).Single());
+			new DataEngine(program).savePerson(person);
+		}
+
+		public static string NewFolder()
+		{
+			return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "FaceSpeaker.Tests", Guid.NewGuid().ToString())).FullName;
+		}
+
+		public static System.Drawing.Image Frame(string name)
+		{
+			return System.Drawing.Image.FromFile(Path.Combine(Output, "frames", name + ".jpg"));
 		}
 
 		/// <summary>
