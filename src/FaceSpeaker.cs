@@ -257,7 +257,7 @@ namespace FaceSpeaker
 							prevTime = (long)frame.timeCaptured;
 						}
 
-						foreach (var face in frame.faces)
+						foreach (var face in frame.faces ?? new IFace[0])
 						{
 							var pers = face.identification;
 							double iden = time * face.identificationConfidence;

@@ -65,10 +65,12 @@ namespace FaceSpeaker
         {
             // The backend is created before the controls exist and receives this form as its user
             // interface. Its newFrame event is only subscribed after InitializeComponent, once the
-            // handler's controls are in place.
+            // handler's controls are in place. The backend starts once the window is shown: Mono
+            // raises Load before Invoke knows the window's thread, and runs an Invoke made then on
+            // the calling thread.
             program = new FaceSpeaker(this);
             this.InitializeComponent();
-            this.Load += new EventHandler(this.FaceSpeakerForm_load);
+            this.Shown += new EventHandler(this.FaceSpeakerForm_load);
             this.FormClosing += new FormClosingEventHandler(this.FaceSpeakerForm_FormClosing);
             program.newFrame += new NewFrameEventHandler(this.onNewFrame);
         }

@@ -34,7 +34,7 @@ namespace System.Speech.Synthesis
 					if (!this.speaking.HasExited)
 						this.speaking.Kill();
 				}
-				catch (InvalidOperationException)
+				catch (Exception e) when (e is InvalidOperationException || e is ComponentModel.Win32Exception)
 				{
 					// It ended on its own meanwhile.
 				}

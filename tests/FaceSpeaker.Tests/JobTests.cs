@@ -61,7 +61,7 @@ namespace FaceSpeaker.Tests
 
 				Assert.True(window.Heard("click"));
 				Assert.Equal(20, window.Program.trainedPersons["Grace"].faces.Count);
-				window.WaitFor(() => window.Listed.SequenceEqual(new[] { "Grace" }), "Grace listed");
+				window.WaitForList("Grace");
 				IFace face = window.Program.faceEngine.getFacesFromImage(ProgramWindow.Frame("grace_4")).Single();
 				window.Program.faceEngine.recognizeFace(face);
 				Assert.Equal("Grace", face.identification.name);
@@ -79,7 +79,7 @@ namespace FaceSpeaker.Tests
 			ProgramWindow.Store(folder, "Grace", "grace_1", "grace_2");
 			using (var window = new ProgramWindow(folder, "grace_3", "grace_4"))
 			{
-				window.WaitUntilRecognizing();
+				window.WaitForList("Grace");
 				window.Click("btnRetrain");
 				window.WaitForMessage("No person selected");
 
@@ -118,18 +118,19 @@ namespace FaceSpeaker.Tests
 				window.Click("btnDeletePerson");
 				window.WaitForMessage("No trained persons.");
 				window.Train("Grace", "grace_1", "grace_2", "grace_3");
-				window.WaitFor(() => window.Listed.Length == 1, "Grace listed");
+				window.WaitForList("Grace");
 				window.Click("btnDeletePerson");
 				window.WaitForMessage("No person selected");
 
 				window.Form.BeginInvoke((Action)(() => window.Control<Button>("btnDeletePerson").PerformClick()));
 				Assert.Equal("Delete all training data for Grace?", window.AnswerMessageBox(DialogResult.Cancel));
 				window.WaitForMessage("Cancelled");
-				Assert.Equal(new[] { "Grace" }, window.Listed);
+				window.WaitForList("Grace");
 
 				window.Form.BeginInvoke((Action)(() => window.Control<Button>("btnDeletePerson").PerformClick()));
 				window.AnswerMessageBox(DialogResult.OK);
-				window.WaitFor(() => window.Listed.Length == 0 && window.Program.programState == ProgramState.Recognizing, "Grace gone");
+				window.WaitForList();
+				window.WaitUntilRecognizing();
 				Assert.Empty(window.Program.trainedPersons);
 				var reloaded = new FaceSpeaker(null);
 				new DataEngine(reloaded).loadPersons();
@@ -144,7 +145,7 @@ namespace FaceSpeaker.Tests
 			ProgramWindow.Store(folder, "Grace", "grace_1", "grace_2", "grace_3");
 			using (var window = new ProgramWindow(folder, "empty"))
 			{
-				window.WaitUntilRecognizing();
+				window.WaitForList("Grace");
 				window.Get(() => window.Control<ListBox>("lstTrainedPersons").SelectedIndex = 0);
 				Assert.Equal("name:Grace" + Environment.NewLine + "Number of trained faces: 3", window.Control<TextBox>("txtPersonDetails").Text);
 				var faces = window.Program.trainedPersons["Grace"].faces;
@@ -209,7 +210,7 @@ namespace FaceSpeaker.Tests
 			}
 			using (var window = new ProgramWindow(folder, "grace_4"))
 			{
-				window.WaitFor(() => window.Listed.SequenceEqual(new[] { "Grace" }), "Grace listed");
+				window.WaitForList("Grace");
 				Assert.Equal(20, window.Program.trainedPersons["Grace"].faces.Count);
 				window.WaitFor(() => window.Spoken.Contains("Grace"), "Grace recognised");
 			}

@@ -64,7 +64,7 @@ namespace FaceSpeaker.Tests
 				form.Controls.Find("txtMessage", true)[0].TextChanged += (s, e) => this.record(this.Messages, ((Control)s).Text);
 				var player = (SoundPlayer)typeof(FaceSpeakerForm).GetField("soundPlayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 				player.SoundLocationChanged += (s, e) => this.record(this.Sounds, Path.GetFileNameWithoutExtension(player.SoundLocation.Replace('\\', '/')));
-				form.Load += (s, e) => created.Set();
+				form.Shown += (s, e) => created.Set();
 				Application.Run(form);
 			});
 			this.thread.SetApartmentState(ApartmentState.STA);
@@ -181,9 +181,10 @@ namespace FaceSpeaker.Tests
 			this.WaitFor(() => this.Heard("done") && this.Program.trainedPersons.ContainsKey(name) && this.Program.programState != ProgramState.Initializing, "training " + name);
 		}
 
-		public string[] Listed
+		public void WaitForList(params string[] names)
 		{
-			get { return this.Get(() => this.Control<ListBox>("lstTrainedPersons").Items.Cast<string>().ToArray()); }
+			this.WaitFor(() => this.Get(() => this.Control<ListBox>("lstTrainedPersons").Items.Cast<string>().SequenceEqual(names)),
+				"the list " + string.Join(", ", names));
 		}
 
 		/// <summary>
