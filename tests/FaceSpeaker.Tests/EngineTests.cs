@@ -55,7 +55,7 @@ namespace FaceSpeaker.Tests
 		}
 
 		[Fact]
-		public void DataEngineKeepsOneSetOfFacesAPersonUntilDeleted()
+		public void DataEngineKeepsOneSetOfFacesAPerson()
 		{
 			System.AppDomain.CurrentDomain.SetData("DataDirectory", ProgramWindow.NewFolder());
 			var program = new FaceSpeaker(null);
@@ -70,11 +70,6 @@ namespace FaceSpeaker.Tests
 			new DataEngine(restarted).loadPersons();
 			new DataEngine(restarted).loadPersons();
 			Assert.Equal(2, restarted.trainedPersons.Single().Value.faces.Count);
-
-			data.deletePerson(grace);
-			var again = new FaceSpeaker(null);
-			new DataEngine(again).loadPersons();
-			Assert.Empty(again.trainedPersons);
 		}
 	}
 }

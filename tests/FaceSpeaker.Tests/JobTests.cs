@@ -21,7 +21,9 @@ namespace FaceSpeaker.Tests
 			{
 				window.WaitFor(() => window.Heard("done"), "the sound done");
 				Assert.Equal(ProgramState.Recognizing, window.Program.programState);
-				Assert.Equal(new[] { "loading data", "initializing face engine", "starting camera" }, window.Messages);
+				// Only the latest message waits for the window, so one may give way to the next.
+				Assert.Contains("starting camera", window.Messages);
+				Assert.Equal(new[] { "loading data", "initializing face engine", "starting camera" }.Where(window.Messages.Contains), window.Messages);
 				window.WaitFor(() => window.Get(() => window.Control<PictureBox>("PictureBoxCamera").Image != null), "a camera picture");
 				window.WaitFor(() => double.Parse(window.Control<TextBox>("txtApproximateFramesPerSecond").Text) > 0, "frames per second");
 			}

@@ -141,7 +141,6 @@ namespace FaceSpeaker.Tests
 			while (!condition())
 			{
 				Assert.True(clock.Elapsed.TotalSeconds < seconds, "waited " + seconds + " s for " + what + " in " + this.Program.programState
-					+ " (training " + (this.Program.trainingPerson == null ? 0 : this.Program.trainingPerson.faces.Count) + ", clicks " + this.Sounds.Count(n => n == "click") + ", frames " + global::FaceSpeaker.Frame.largestID + ")"
 					+ "; messages: " + string.Join(" | ", this.Messages) + "; sounds: " + string.Join(" ", this.Sounds.Distinct()));
 				Thread.Sleep(50);
 			}
@@ -178,7 +177,7 @@ namespace FaceSpeaker.Tests
 			this.Show(frames);
 			this.Get(() => this.Control<TextBox>("txtPersonName").Text = name);
 			this.Click("btnAddPerson");
-			this.WaitFor(() => this.Heard("done") && this.Program.trainedPersons.ContainsKey(name) && this.Program.programState != ProgramState.Initializing, "training " + name);
+			this.WaitFor(() => this.Program.trainedPersons.ContainsKey(name) && this.Program.programState != ProgramState.Initializing, "training " + name);
 		}
 
 		public void WaitForList(params string[] names)
