@@ -210,6 +210,10 @@ namespace Emgu.CV
 			return image.data[Math.Min(y, image.Height - 1) * image.Width + Math.Min(x, image.Width - 1)];
 		}
 
+		/// <summary>
+		/// Chi-square of the query b against the trained histograms a: the sum of (a - b)² / a over
+		/// the bins where a is not empty.
+		/// </summary>
 		protected override double distance(double[] a, double[] b)
 		{
 			double sum = 0;
