@@ -45,7 +45,7 @@ namespace FaceSpeaker
             if (program.trainedPersons.Count == 0)
             {
                 // With no trained persons there is no recognizer to run, so recognizeFace leaves
-                // identifications with one null entry.
+                // identifications with one null entry and names the face unknown.
                 recognizers = new FaceRecognizer[1];
             }
             else
@@ -185,6 +185,10 @@ namespace FaceSpeaker
                 }
 
             });
+            // With no recognizer to vote the face is unknown, as when a single method names no
+            // one.
+            if (candidateConfidence.Count == 0)
+                candidateConfidence.Add(Person.unknown, 1);
             foreach (KeyValuePair<Person, double> keyPair in candidateConfidence)
             {
                 // Keeps the candidate with the highest summed confidence; on a tie the first one

@@ -41,6 +41,10 @@ namespace FaceSpeaker.Tests
 				return face;
 			};
 
+			// With nobody trained there is no recognizer, and a face is still unknown.
+			engine.initialize();
+			Assert.Same(Person.unknown, recognized("astronaut_4").identification);
+
 			train("Grace", "grace_1,grace_2,grace_3");
 			Assert.Equal("Grace", recognized("grace_4").identification.name);
 			Assert.Same(Person.unknown, recognized("astronaut_4").identification);
