@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Touchless.Vision.Camera;
 using Touchless.Vision.Contracts;
@@ -14,7 +15,7 @@ namespace FaceSpeaker
 	internal class DefaultCamera : ICamera
 	{
 		private CameraFrameSource _frameSource;
-        private Bitmap _latestFrame;
+        private volatile Bitmap _latestFrame;
 		FaceSpeaker _program;
 		private int _targetFPS = 25;
 		public int targetFPS
@@ -25,8 +26,7 @@ namespace FaceSpeaker
 			}
 			set
 			{
-				// Before start there is no frame source, so the rate is only remembered; start
-				// then sets the camera to 25 fps regardless.
+				// Before start there is no frame source, so the rate is only remembered for start.
 				if (this._frameSource != null)
 					this._frameSource.Camera.Fps = value;
 				this._targetFPS = value;
@@ -51,7 +51,7 @@ namespace FaceSpeaker
 				this.setFrameSource(new CameraFrameSource(camera));
 				this._frameSource.Camera.CaptureWidth = 320;
 				this._frameSource.Camera.CaptureHeight = 240;
-				this._frameSource.Camera.Fps = 25;
+				this._frameSource.Camera.Fps = this.targetFPS;
 				this._frameSource.NewFrame += OnImageCaptured;
 				this._frameSource.StartFrameCapture();
 			}
@@ -68,18 +68,28 @@ namespace FaceSpeaker
 
 		public System.Drawing.Image getImage()
 		{
-			// Busy-waits with no timeout until the first frame arrives.
-			do { }
-			while (this._latestFrame == null);
-			return new Bitmap(this._latestFrame);
+			// Waits for the first frame while capture runs; with none running there is no image.
+			while (this._latestFrame == null && this._frameSource != null)
+				Thread.Sleep(10);
+			Bitmap latestFrame = this._latestFrame;
+			if (latestFrame == null)
+				return null;
+			// The capture thread copies the same bitmap, and GDI+ lets one thread at a time use it.
+			lock (latestFrame)
+				return new Bitmap(latestFrame);
 		}
 
 		public void OnImageCaptured(Touchless.Vision.Contracts.IFrameSource frameSource, Touchless.Vision.Contracts.Frame frame, double fps)
 		{
 			this._latestFrame = frame.Image;
 			this._program.approximateFramesPerSecond = fps;
-			// A copy is passed on because _latestFrame is replaced by the next capture.
-			this._program.onNewImage(new Bitmap(this._latestFrame));
+			// A copy is passed on because _latestFrame is replaced by the next capture; onNewImage
+			// keeps copies of its own.
+			Bitmap copy;
+			lock (frame.Image)
+				copy = new Bitmap(frame.Image);
+			this._program.onNewImage(copy);
+			copy.Dispose();
 		}
 
 		private void setFrameSource(CameraFrameSource cameraFrameSource)

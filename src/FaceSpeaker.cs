@@ -100,8 +100,7 @@ namespace FaceSpeaker
             }
             set
             {
-                // This setter assigns the property to itself.
-                this.numFaceEngines = value;
+                configuration["NumberOfFaceEngines"] = value.ToString();
             }
         }
 		public bool trainingContinue = true;
@@ -125,7 +124,8 @@ namespace FaceSpeaker
 			Bitmap image = new Bitmap(inImage);
 			Frame frame = new Frame(this, image);
 
-			ui.showCameraImage(new Bitmap(image));
+			// showCameraImage keeps a copy of its own.
+			ui.showCameraImage(image);
 			// Subscribers are notified on a pool task so the camera callback returns without
 			// waiting for them.
 			Task.Factory.StartNew(onNewFrame);
@@ -188,7 +188,10 @@ namespace FaceSpeaker
 				// Drops frames captured more than 4000 ms ago, so getIdentifiedPersons only ever
 				// sees about the last four seconds.
 				while (this.recentFrames.Count > 0 && this.recentFrames[this.recentFrames.Keys.First()].timeCaptured < this.currentTime - 4000)
+				{
+					this.recentFrames[this.recentFrames.Keys.First()].image.Dispose();
 					this.recentFrames.Remove(this.recentFrames.Keys.First());
+				}
 			}
 
 			if (this.programState != ProgramState.Standby)
@@ -220,31 +223,26 @@ namespace FaceSpeaker
 		/// <summary>
 		/// Weights each face's confidence by the time gap before its frame over the last 1500 ms
 		/// and returns the person with the highest total. For example, a gap of 200 ms and
-		/// confidence 0.8 add 160.
+		/// confidence 0.8 add 160. The first frame's gap counts from the start of the 1500 ms.
 		/// </summary>
 		public Person getIdentifiedPersons()
 		{
 			long minTime = this.currentTime - 1500;
 			var identities = new Dictionary<Person, double>();
-			long prevTime = 0;
+			long prevTime = minTime;
 			lock (this.recentFrames)
 			{
 				foreach (var frame in this.recentFrames.Values)
 				{
 					if (frame.timeCaptured >= minTime)
 					{
-						// prevTime is only set once, from the first frame, so later gaps are
-						// measured from that frame rather than from the previous one; the very
-						// first frame gets its full capture time as weight.
 						double time = frame.timeCaptured - prevTime;
 
 						if (frame.faces == null || frame.faces.Length == 0)
 						{
 							if (identities.ContainsKey(Person.Nobody))
 							{
-								// Unlike faces, Nobody's score is overwritten, not added up, so it
-								// holds only the last empty frame's weight.
-								identities[Person.Nobody] = time;
+								identities[Person.Nobody] += time;
 							}
 							else
 							{
@@ -252,10 +250,7 @@ namespace FaceSpeaker
 							}
 						}
 
-						if (prevTime == 0)
-						{
-							prevTime = (long)frame.timeCaptured;
-						}
+						prevTime = (long)frame.timeCaptured;
 
 						foreach (var face in frame.faces ?? new IFace[0])
 						{
@@ -347,6 +342,7 @@ namespace FaceSpeaker
 				if (frame == null) return;//no frame right now, return
 
 				var faces = this.faceEngine.getFacesFromImage(frame.image);
+				frame.image.Dispose();
 				if (faces.Count() > 1)
 				{
 					ui.outputMessage("more than one face in front of camera or bad image quality!");
@@ -385,7 +381,7 @@ namespace FaceSpeaker
 					this.dataEngine.savePerson(this.trainingPerson);
 					this.faceEngine.stopTraining();
 					this.trainingContinue = true;
-					this.clearFramesToProcess();
+					this.clearFramesToProcess()?.image.Dispose();
 					this.programState = this.prevProgramState;
 					this.trainingStopwatch.Stop();
 					ui.playSound("done");
@@ -400,9 +396,12 @@ namespace FaceSpeaker
 		private Frame clearFramesToProcess()
 		{
 			Frame frame = null;
-			// Returns null when the queue was empty; a failed dequeue also sets frame to null.
+			// Returns null when the queue was empty; a failed dequeue also sets frame to null. The
+			// frames passed over release their images.
 			while (this.framesToProcess.Count != 0)
 			{
+				if (frame != null)
+					frame.image.Dispose();
 				this.framesToProcess.TryDequeue(out frame);
 			}
 
@@ -523,6 +522,9 @@ namespace FaceSpeaker
             this.leaveStandby();
             this.camera.start();
             this.programState = ProgramState.Recognizing;
+            // Frames queued while initializing had no task started for them; left queued they
+            // would keep every later task on a frame too old to analyse.
+            this.clearFramesToProcess()?.image.Dispose();
         }
         private void stopCapturing()
         {

@@ -216,62 +216,70 @@ namespace FaceSpeaker
         public void guiUpdater()
         {
             // This flag is set for the whole body so that update calls made during it do not
-            // invoke a second, nested update.
+            // invoke a second, nested update; it is cleared even when the body fails.
             updating = true;
-            this.txtApproximateFramesPerSecond.Text = program.approximateFramesPerSecond.ToString();
-
-            if (nextMessage != "")
+            try
             {
-                // The pending message is spoken and shown once, then cleared so that later updates
-                // do not repeat it.
-                messageOutput.outputMessage(nextMessage);
-                txtMessage.Text = nextMessage;
-                nextMessage = "";
-            }
+                this.txtApproximateFramesPerSecond.Text = program.approximateFramesPerSecond.ToString();
 
-            if (nextCameraImage != null)
-            {
-                // The pending frame is handed to the picture box and the field is cleared, so each
-                // captured frame is displayed at most once.
-                this.PictureBoxCamera.Image = nextCameraImage;
-                nextCameraImage = null;
-            }
-
-            // The list is rebuilt only when the number of trained persons differs from the number
-            // of list entries. The list box is sorted, so the entries appear alphabetically
-            // regardless of dictionary order.
-            if (program.trainedPersons.Count != this.lstTrainedPersons.Items.Count)
-            {
-                this.lstTrainedPersons.Items.Clear();
-                foreach (Person p in program.trainedPersons.Values)
+                // The pending message is taken and cleared at once, so that later updates do not
+                // repeat it and a message set meanwhile waits for the next update.
+                string message = System.Threading.Interlocked.Exchange(ref nextMessage, "");
+                if (message != "")
                 {
-                    this.lstTrainedPersons.Items.Add(p.name);
+                    messageOutput.outputMessage(message);
+                    txtMessage.Text = message;
+                }
+
+                // The pending frame is taken the same way, so each captured frame is displayed at
+                // most once; the frame it replaces on screen is released.
+                Bitmap cameraImage = System.Threading.Interlocked.Exchange(ref nextCameraImage, null);
+                if (cameraImage != null)
+                {
+                    Image shownImage = this.PictureBoxCamera.Image;
+                    this.PictureBoxCamera.Image = cameraImage;
+                    if (shownImage != null)
+                        shownImage.Dispose();
+                }
+
+                // The list is rebuilt only when the number of trained persons differs from the
+                // number of list entries. The list box is sorted, so the entries appear
+                // alphabetically regardless of dictionary order.
+                if (program.trainedPersons.Count != this.lstTrainedPersons.Items.Count)
+                {
+                    this.lstTrainedPersons.Items.Clear();
+                    foreach (Person p in program.trainedPersons.Values)
+                    {
+                        this.lstTrainedPersons.Items.Add(p.name);
+                    }
+                }
+
+                if (nextSound != "")
+                {
+                    // The sound path is only set when playSound found the file, so SoundLocation
+                    // never points to a missing file from there. Play returns immediately and plays
+                    // asynchronously.
+                    soundPlayer.SoundLocation = nextSound;
+                    soundPlayer.Play();
+                    nextSound = "";
+                }
+
+                // Restore the button colors after a short delay.
+                if (this.updaterStopwatch.ElapsedMilliseconds > 300)
+                {
+                    this.btnAddPerson.BackColor = Color.Green;
+                    this.btnRetrain.BackColor = Color.Green;
+                    this.btnDeletePerson.BackColor = Color.Red;
+                    this.btnPrevImage.BackColor = Color.Blue;
+                    this.btnNextImage.BackColor = Color.Blue;
+                    this.btnHelp.BackColor = Color.Blue;
+                    this.updaterStopwatch.Stop();
                 }
             }
-
-            if (nextSound != "")
+            finally
             {
-                // The sound path is only set when playSound found the file, so SoundLocation never
-                // points to a missing file from there. Play returns immediately and plays
-                // asynchronously.
-                soundPlayer.SoundLocation = nextSound;
-                soundPlayer.Play();
-                nextSound = "";
+                updating = false;
             }
-
-            // Restore the button colors after a short delay.
-            if (this.updaterStopwatch.ElapsedMilliseconds > 300)
-            {
-                this.btnAddPerson.BackColor = Color.Green;
-                this.btnRetrain.BackColor = Color.Green;
-                this.btnDeletePerson.BackColor = Color.Red;
-                this.btnPrevImage.BackColor = Color.Blue;
-                this.btnNextImage.BackColor = Color.Blue;
-                this.btnHelp.BackColor = Color.Blue;
-                this.updaterStopwatch.Stop();
-            }
-
-            updating = false;
         }
 
         #region end_of_program
@@ -600,8 +608,10 @@ namespace FaceSpeaker
         public void showCameraImage(Image img)
         {
             // A copy of the frame is stored so that the displayed bitmap is independent of the
-            // caller's image.
-            nextCameraImage = new Bitmap(img);
+            // caller's image; a pending copy not yet shown is released.
+            Bitmap pendingImage = System.Threading.Interlocked.Exchange(ref nextCameraImage, new Bitmap(img));
+            if (pendingImage != null)
+                pendingImage.Dispose();
             this.update();
         }
 

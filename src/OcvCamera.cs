@@ -45,10 +45,11 @@ namespace FaceSpeaker
         public IImage getImage()
         {
             OcvImage ig_size = new OcvImage();
-            ig_size.image = grabber.QueryGrayFrame();
+            Image<Gray, Byte> grayFrame = grabber.QueryGrayFrame();
             // Every frame is scaled to a fixed 320x240, whatever the camera's own size, so later
             // face processing gets one known size.
-            ig_size.image = ig_size.image.Resize(320, 240, INTER.CV_INTER_CUBIC);
+            ig_size.image = grayFrame.Resize(320, 240, INTER.CV_INTER_CUBIC);
+            grayFrame.Dispose();
             return ig_size;
         }
         public void ocvCamera()

@@ -101,7 +101,8 @@ namespace FaceSpeaker
         {
             List<IFace> foundFaces = new List<IFace>();
 
-            Image<Bgr, byte> inputImage = new Image<Bgr, byte>(new Bitmap(inImage));
+            Bitmap bitmap = new Bitmap(inImage);
+            Image<Bgr, byte> inputImage = new Image<Bgr, byte>(bitmap);
             //Convert it to Grayscale
             Image<Gray, byte> grayframe = inputImage.Convert<Gray, byte>();
             var now = program.currentTime;
@@ -142,7 +143,9 @@ namespace FaceSpeaker
                 foundFace.image = grayframe.Copy(facesDetected[i]).Resize(100, 100, INTER.CV_INTER_CUBIC);
                 foundFaces.Add(foundFace);
             }
-
+            bitmap.Dispose();
+            inputImage.Dispose();
+            grayframe.Dispose();
 
             return foundFaces;
         }

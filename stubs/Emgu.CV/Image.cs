@@ -38,7 +38,7 @@ namespace Emgu.CV
 	/// <summary>
 	/// An image of Width x Height pixels, rows top down, the channels of a pixel side by side.
 	/// </summary>
-	public class Image<TColor, TDepth> where TColor : struct, IColor where TDepth : new()
+	public class Image<TColor, TDepth> : IDisposable where TColor : struct, IColor where TDepth : new()
 	{
 		internal readonly int channels = typeof(TColor) == typeof(Gray) ? 1 : 3;
 		internal readonly byte[] data;
@@ -64,6 +64,13 @@ namespace Emgu.CV
 
 		public int Width { get; private set; }
 		public int Height { get; private set; }
+
+		/// <summary>
+		/// The pixels here are managed memory, so there is nothing to release early.
+		/// </summary>
+		public void Dispose()
+		{
+		}
 
 		/// <summary>
 		/// This image in grey (weights 0.299 red, 0.587 green, 0.114 blue).

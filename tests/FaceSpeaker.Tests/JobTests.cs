@@ -46,6 +46,11 @@ namespace FaceSpeaker.Tests
 			using (var window = new ProgramWindow(null, "both"))
 			{
 				window.WaitUntilRecognizing();
+				// A message that cannot be spoken (no espeak-ng) leaves the window working.
+				string path = Environment.GetEnvironmentVariable("PATH");
+				Environment.SetEnvironmentVariable("PATH", "");
+				window.Click("btnAddPerson");
+				Environment.SetEnvironmentVariable("PATH", path);
 				window.Click("btnAddPerson");
 				window.WaitForMessage("No name entered");
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -110,6 +111,41 @@ namespace FaceSpeaker.Tests
 			Thread.Sleep(1600);
 			seen(null, 0);
 			Assert.Same(Person.Nobody, program.getIdentifiedPersons());
+
+			// Each frame weighs the time since the one before it, the first since the range began.
+			Thread.Sleep(1600);
+			seen(grace, 1);
+			Thread.Sleep(900);
+			seen(Person.unknown, 1);
+			Assert.Same(Person.unknown, program.getIdentifiedPersons());
+		}
+
+		[Fact]
+		public void FramesQueuedWhileInitializingDoNotHoldUpTheCamerasFrames()
+		{
+			// As on the restart after a delete, frames come while the program initializes.
+			var program = new FaceSpeaker(new NoWindow());
+			for (int i = 0; i < 30; i++)
+				program.onNewImage(ProgramWindow.Frame("empty"));
+			string folder = ProgramWindow.NewFolder();
+			System.AppDomain.CurrentDomain.SetData("DataDirectory", folder);
+			Directory.CreateDirectory(Path.Combine(folder, "camera"));
+			File.Copy(Path.Combine(ProgramWindow.Output, "frames", "astronaut_1.jpg"), Path.Combine(folder, "camera", "astronaut_1.jpg"));
+			System.Environment.SetEnvironmentVariable("TOUCHLESS_CAMERA_FOLDER", Path.Combine(folder, "camera"));
+			program.run();
+			try
+			{
+				var clock = System.Diagnostics.Stopwatch.StartNew();
+				while (program.getIdentifiedPersons() != Person.unknown)
+				{
+					Assert.True(clock.ElapsedMilliseconds < 10000, "the camera's face analysed");
+					Thread.Sleep(100);
+				}
+			}
+			finally
+			{
+				camera(program).stop();
+			}
 		}
 
 		[Fact]
