@@ -50,10 +50,7 @@ namespace FaceSpeaker.Tests
 		public ProgramWindow(string folder = null, params string[] frames)
 		{
 			this.Folder = folder ?? NewFolder();
-			Directory.CreateDirectory(Path.Combine(this.Folder, "camera"));
-			this.Show(frames);
-			AppDomain.CurrentDomain.SetData("DataDirectory", this.Folder);
-			Environment.SetEnvironmentVariable("TOUCHLESS_CAMERA_FOLDER", Path.Combine(this.Folder, "camera"));
+			UseFolder(this.Folder, frames);
 			Environment.SetEnvironmentVariable("SPOKEN_LOG", Path.Combine(this.Folder, "spoken.log"));
 
 			FaceSpeakerForm form = null;
@@ -81,11 +78,28 @@ namespace FaceSpeaker.Tests
 		}
 
 		/// <summary>
+		/// Keeps the database of a program started from now on in the folder, and has its camera
+		/// play the named frames from the folder's camera/.
+		/// </summary>
+		public static void UseFolder(string folder, params string[] frames)
+		{
+			Directory.CreateDirectory(Path.Combine(folder, "camera"));
+			ShowIn(folder, frames);
+			AppDomain.CurrentDomain.SetData("DataDirectory", folder);
+			Environment.SetEnvironmentVariable("TOUCHLESS_CAMERA_FOLDER", Path.Combine(folder, "camera"));
+		}
+
+		/// <summary>
 		/// What the camera sees from now on: the named frames of frames/.
 		/// </summary>
 		public void Show(params string[] frames)
 		{
-			string camera = Path.Combine(this.Folder, "camera");
+			ShowIn(this.Folder, frames);
+		}
+
+		private static void ShowIn(string folder, string[] frames)
+		{
+			string camera = Path.Combine(folder, "camera");
 			foreach (string old in Directory.GetFiles(camera))
 				File.Delete(old);
 			foreach (string frame in frames)

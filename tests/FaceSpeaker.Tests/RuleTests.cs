@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -127,11 +126,7 @@ namespace FaceSpeaker.Tests
 			var program = new FaceSpeaker(new NoWindow());
 			for (int i = 0; i < 30; i++)
 				program.onNewImage(ProgramWindow.Frame("empty"));
-			string folder = ProgramWindow.NewFolder();
-			System.AppDomain.CurrentDomain.SetData("DataDirectory", folder);
-			Directory.CreateDirectory(Path.Combine(folder, "camera"));
-			File.Copy(Path.Combine(ProgramWindow.Output, "frames", "astronaut_1.jpg"), Path.Combine(folder, "camera", "astronaut_1.jpg"));
-			System.Environment.SetEnvironmentVariable("TOUCHLESS_CAMERA_FOLDER", Path.Combine(folder, "camera"));
+			ProgramWindow.UseFolder(ProgramWindow.NewFolder(), "astronaut_1");
 			program.run();
 			try
 			{
