@@ -34,27 +34,27 @@ namespace FaceSpeaker
 			{
 				// Lock-free add: retry the combine until no other thread has swapped the handler
 				// list in between.
-				NewFrameEventHandler handler = this.newFrameHandlers;
-				NewFrameEventHandler handler2;
+				NewFrameEventHandler current = this.newFrameHandlers;
+				NewFrameEventHandler expected;
 				do
 				{
-					handler2 = handler;
-					NewFrameEventHandler value2 = (NewFrameEventHandler)Delegate.Combine(handler2, value);
-					handler = Interlocked.CompareExchange<NewFrameEventHandler>(ref this.newFrameHandlers, value2, handler2);
-				}while (handler != handler2);
+					expected = current;
+					NewFrameEventHandler combined = (NewFrameEventHandler)Delegate.Combine(expected, value);
+					current = Interlocked.CompareExchange<NewFrameEventHandler>(ref this.newFrameHandlers, combined, expected);
+				}while (current != expected);
 			}
 			remove
 			{
 				// Same compare-and-swap loop as add, so concurrent unsubscribes never lose a
 				// change.
-				NewFrameEventHandler handler = this.newFrameHandlers;
-				NewFrameEventHandler handler2;
+				NewFrameEventHandler current = this.newFrameHandlers;
+				NewFrameEventHandler expected;
 				do
 				{
-					handler2 = handler;
-					NewFrameEventHandler value2 = (NewFrameEventHandler)Delegate.Remove(handler2, value);
-					handler = Interlocked.CompareExchange<NewFrameEventHandler>(ref this.newFrameHandlers, value2, handler2);
-				}while (handler != handler2);
+					expected = current;
+					NewFrameEventHandler remaining = (NewFrameEventHandler)Delegate.Remove(expected, value);
+					current = Interlocked.CompareExchange<NewFrameEventHandler>(ref this.newFrameHandlers, remaining, expected);
+				}while (current != expected);
 			}
 		}
 		public virtual void onNewFrame()
