@@ -95,8 +95,7 @@ namespace FaceSpeaker
         {
             get
             {
-                int val = Convert.ToInt32(configuration["NumberOfFaceEngines"]);
-                return val;
+                return Convert.ToInt32(configuration["NumberOfFaceEngines"]);
             }
             set
             {
@@ -153,8 +152,7 @@ namespace FaceSpeaker
 		public void processFrame()
 		{
 			Frame frame;
-			bool res = this.framesToProcess.TryDequeue(out frame);
-			if (!res) return;
+			if (!this.framesToProcess.TryDequeue(out frame)) return;
 
 			List<IFace> faces = null;
 			// Frames older than 500 ms are not analysed, which lets a backlog drain instead of
@@ -250,7 +248,7 @@ namespace FaceSpeaker
 							}
 						}
 
-						prevTime = (long)frame.timeCaptured;
+						prevTime = frame.timeCaptured;
 
 						foreach (var face in frame.faces ?? new IFace[0])
 						{
