@@ -70,7 +70,7 @@ namespace FaceSpeaker
             // the calling thread.
             program = new FaceSpeaker(this);
             this.InitializeComponent();
-            this.Shown += new EventHandler(this.FaceSpeakerForm_load);
+            this.Shown += new EventHandler(this.FaceSpeakerForm_Shown);
             this.FormClosing += new FormClosingEventHandler(this.FaceSpeakerForm_FormClosing);
             program.newFrame += new NewFrameEventHandler(this.onNewFrame);
         }
@@ -428,7 +428,7 @@ namespace FaceSpeaker
         /// </summary>
         /// <param name="sender">Object invoking the event.</param>
         /// <param name="e">Event arguments.</param>
-        private void FaceSpeakerForm_load(object sender, EventArgs e)
+        private void FaceSpeakerForm_Shown(object sender, EventArgs e)
         {
             this.txtVersion.Text = Application.ProductVersion;
             this.CenterToScreen();
