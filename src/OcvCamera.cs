@@ -44,13 +44,13 @@ namespace FaceSpeaker
 
         public IImage getImage()
         {
-            OcvImage ig_size = new OcvImage();
+            OcvImage resizedImage = new OcvImage();
             Image<Gray, Byte> grayFrame = grabber.QueryGrayFrame();
             // Every frame is scaled to a fixed 320x240, whatever the camera's own size, so later
             // face processing gets one known size.
-            ig_size.image = grayFrame.Resize(320, 240, INTER.CV_INTER_CUBIC);
+            resizedImage.image = grayFrame.Resize(320, 240, INTER.CV_INTER_CUBIC);
             grayFrame.Dispose();
-            return ig_size;
+            return resizedImage;
         }
         public void ocvCamera()
         {

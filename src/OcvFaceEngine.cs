@@ -88,10 +88,10 @@ namespace FaceSpeaker
             if (Names_List.Count > 0)
                 recognizers[1] = new LBPHFaceRecognizer(1, 8, 8, 8, maxDistances[1]);
 
-            Parallel.ForEach(recognizers, a =>
+            Parallel.ForEach(recognizers, recognizer =>
             {
-                if (a!= null)
-                    a.Train(trainingImages.ToArray(), ids.ToArray());
+                if (recognizer!= null)
+                    recognizer.Train(trainingImages.ToArray(), ids.ToArray());
             });
 
             return recognizers;
